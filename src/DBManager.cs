@@ -15,7 +15,7 @@ public class DBManager : MonoBehaviour
     // Properties
     private const string AppName = "Skibbitt";
 
-    private const string WebsiteName = "https://www.puzzlehost.example";
+    private static string WebsiteName { get { return System.Environment.GetEnvironmentVariable("PUZZLE_SERVICE_URL") ?? "https://www.puzzlehost.example"; } }
     private const string PHPScriptPathGeneral = "/cgi-bin/";
     private const string PHPScriptPathSkibbitt = "/cgi-bin/Skibbitt/";
 

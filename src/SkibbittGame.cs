@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+namespace SkibbittGame
+{
+public enum GameMode { Tutorial, SinglePlayer, Daily, Tournament, Quick }
+public enum PuzzleDifficulty { Tutorial = 0, Easy = 1, Standard = 2, Expert = 3 }
+
 // Game class
 public class SkibbittGame
 {
-    public enum GameMode { Tutorial, SinglePlayer, Daily, Tournament }
-    public enum PuzzleDifficulty { Tutorial = 0, Easy = 1, Standard = 2, Expert = 3 }
     public const int DefaultNumberOfRounds = 3;
     public const int DefaultEllittsAddedPerRound = 2;
     protected int _ellittsAddedPerRound;
@@ -575,4 +578,5 @@ public class SkibbittGame
         }
         return removed;
     }
+}
 }

@@ -81,6 +81,11 @@ public class WorkspaceButtonControl : MonoBehaviour
     }
     //--------------------------------------
 
+    public void AcceptWorkspace()
+    {
+        GameManager.AcceptWorkspace();
+    }
+
     public void ClearWorkspace()
     {
         GameManager.ClearWorkspace();
