@@ -41,6 +41,7 @@ public static class Host
             Application.companyName = own.GetCustomAttribute<AssemblyCompanyAttribute>().Company;
             Application.version = own.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion.Split('+')[0];
             Application.IsQuitRequested = false;
+            Time.time = 0f;
             LoadScene(0);
             Frame();
             foreach (string line in commands)

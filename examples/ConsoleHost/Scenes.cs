@@ -144,6 +144,9 @@ public static class Scenes
         board.FreeHintPanel = freeHint.gameObject;
         freeHint.MessageTextbox = Make<TMP_Text>("FreeHintMessage", freeHint).gameObject;
         LabelledButton("FreeHintOK", freeHint, freeHint.ClosePopup).GetComponentInChildren<TMP_Text>().gameObject.AddComponent<FreeHintOKButtonText>();
+        // Popups start hidden, so their scripts start when they are first shown.
+        board.SocialMediaPanel.SetActive(false);
+        board.FreeHintPanel.SetActive(false);
 
         board.GameRoundPanels = new List<GameObject>();
         for (int round = 1; round <= 3; round++)

@@ -41,6 +41,8 @@ public abstract class GameTest : IDisposable
         DBManager.SkibbittAppToken = "";
         DBManager.CanConnect = false;
         DBManager.DailyPuzzles = new List<PackagedPuzzle>();
+        AdManager.TimeUntilNextAd = AdManager.StartOfGameAdGracePeriod;
+        AdManager.TriggerNextAd = false;
         SocialMediaControl.IsPostingToSocialMedia = false;
         SocialMediaControl.IsCapturingScreenshot = false;
         SocialMediaControl.ScreenshotHasBeenCaptured = false;
@@ -113,6 +115,17 @@ public abstract class GameTest : IDisposable
         string since = all.Substring(_mark);
         _mark = all.Length;
         return since;
+    }
+
+    // Runs each step's commands, then keeps what they printed.
+    protected static IEnumerable<string> Steps(List<string> Printouts, params IEnumerable<string>[] Steps)
+    {
+        foreach (IEnumerable<string> step in Steps)
+        {
+            Printed();
+            foreach (string command in step) yield return command;
+            Printouts.Add(Printed());
+        }
     }
 
     protected static readonly string[] ToMenu = { "wait 6", "click SkipTutorial" };
