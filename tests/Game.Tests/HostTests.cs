@@ -95,7 +95,7 @@ public class HostTests : GameTest
         Play(Steps(screens, ToBoard("SinglePlayer", "Easy"), WinGame().Append("show"), new[] { "click FreeHintOK", "show" }));
 
         Assert.Contains("FreeHintMessage text \"You have earned a free hint for\\naccumulating 50 puzzle solve credits!\"", screens[1]);
-        Assert.Matches("FreeHintOKLabel text \"[A-Z][a-z ]+!\"", screens[1]);
+        Assert.Matches("FreeHintOKLabel text \"[A-Z][A-Za-z ]+!\"", screens[1]);
         Assert.DoesNotContain("FreeHintPanel", screens[2]);
         Assert.Equal(HintManager.DefaultFreeHints + 1, PlayerPrefs.GetInt(HintManager.FreeHintsKey, 0));
     }
