@@ -181,16 +181,14 @@ public static class Scenes
         triplittPanel.Label = Make<TMP_Text>("TriplittPanelLabel", triplittPanel).gameObject;
 
         WorkspaceActionControl actions = Make<WorkspaceActionControl>("WorkspaceActions");
-        HandlerButton(actions, "Accept", 0, w => w.AcceptWorkspace);
-        HandlerButton(actions, "Clear", WorkspaceButtonControl.ButtonIDClear, w => w.ClearWorkspace);
-        HandlerButton(actions, "Bookmark", WorkspaceButtonControl.ButtonIDBookmark, w => w.BookmarkWorkspace);
-        HandlerButton(actions, "Undo", WorkspaceButtonControl.ButtonIDUndo, w => w.Undo);
-        HandlerButton(actions, "Reset", WorkspaceButtonControl.ButtonIDResetGame, w => w.ResetCurrentGame);
-        HandlerButton(actions, "NewGame", WorkspaceButtonControl.ButtonIDNewGame, w => w.CreateNewGame);
-        Button hints = WorkspaceButton(actions, "Hints", WorkspaceButtonControl.ButtonIDHintUse);
-        hints.onClick.AddListener(hints.gameObject.AddComponent<HintManager>().ConsumeHint);
-        Button share = WorkspaceButton(actions, "Share", WorkspaceButtonControl.ButtonIDSocialMedia);
-        share.onClick.AddListener(social.InitSocialMediaPost);
+        WorkspaceButton(actions, "Accept", 0, w => w.AcceptWorkspace);
+        WorkspaceButton(actions, "Clear", WorkspaceButtonControl.ButtonIDClear, w => w.ClearWorkspace);
+        WorkspaceButton(actions, "Bookmark", WorkspaceButtonControl.ButtonIDBookmark, w => w.BookmarkWorkspace);
+        WorkspaceButton(actions, "Undo", WorkspaceButtonControl.ButtonIDUndo, w => w.Undo);
+        WorkspaceButton(actions, "Reset", WorkspaceButtonControl.ButtonIDResetGame, w => w.ResetCurrentGame);
+        WorkspaceButton(actions, "NewGame", WorkspaceButtonControl.ButtonIDNewGame, w => w.CreateNewGame);
+        Button hints = WorkspaceButton(actions, "Hints", WorkspaceButtonControl.ButtonIDHintUse, w => w.gameObject.AddComponent<HintManager>().ConsumeHint);
+        Button share = WorkspaceButton(actions, "Share", WorkspaceButtonControl.ButtonIDSocialMedia, w => social.InitSocialMediaPost);
         actions.HintsButton = hints.gameObject;
         actions.SocialMediaButton = share.gameObject;
 
@@ -198,17 +196,13 @@ public static class Scenes
         LabelledButton("MainMenu", null, () => nav.SetScene((int)Globals.SceneIndex.MAIN_MENU));
     }
 
-    private static Button WorkspaceButton(Component parent, string name, int id)
+    private static Button WorkspaceButton(Component parent, string name, int id, System.Func<WorkspaceButtonControl, UnityAction> handler)
     {
         Button button = LabelledButton(name, parent, null);
-        button.gameObject.AddComponent<WorkspaceButtonControl>().ButtonID = id;
+        WorkspaceButtonControl control = button.gameObject.AddComponent<WorkspaceButtonControl>();
+        control.ButtonID = id;
+        button.onClick.AddListener(handler(control));
         return button;
-    }
-
-    private static void HandlerButton(Component parent, string name, int id, System.Func<WorkspaceButtonControl, UnityAction> handler)
-    {
-        Button button = WorkspaceButton(parent, name, id);
-        button.onClick.AddListener(handler(button.GetComponent<WorkspaceButtonControl>()));
     }
 
     // A tile named by its ID that shows its tile's name; the best chain's tiles keep theirs hidden
