@@ -26,7 +26,6 @@ namespace UnityEngine.Networking
 
         private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly string _url;
-        private Task _request = Task.CompletedTask;
         private volatile Result _result = Result.InProgress;
 
         private UnityWebRequest(string url) { _url = url; }
@@ -40,7 +39,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            _request = Task.Run(async () =>
+            Task request = Task.Run(async () =>
             {
                 try
                 {
@@ -55,7 +54,7 @@ namespace UnityEngine.Networking
                     _result = Result.ConnectionError;
                 }
             });
-            return new UnityWebRequestAsyncOperation(_request);
+            return new UnityWebRequestAsyncOperation(request);
         }
 
         public void Dispose() { }
