@@ -19,6 +19,7 @@ public static class Host
     private static readonly FrameContext Context = new FrameContext();
     private static readonly HashSet<Component> Awoken = new HashSet<Component>();
     private static readonly HashSet<Component> Started = new HashSet<Component>();
+    private static readonly Dictionary<(Type, string), MethodInfo> Messages = new Dictionary<(Type, string), MethodInfo>();
 
     public static void Main()
     {
@@ -142,7 +143,13 @@ public static class Host
 
     private static void Call(MonoBehaviour behaviour, string message)
     {
-        MethodInfo method = behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+        // Looked up once for each script and message, not on every frame.
+        (Type, string) key = (behaviour.GetType(), message);
+        if (!Messages.TryGetValue(key, out MethodInfo method))
+        {
+            method = key.Item1.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            Messages[key] = method;
+        }
         try
         {
             method?.Invoke(behaviour, null);
