@@ -415,6 +415,7 @@ public static class GameManager
                 GameCore.Bookmarks = GameCore.Bookmarks.OrderBy(t => t.Score).ToList();
                 LogAction("Sorted Bookmarks by ascending score");
             }
+            CreateEllittLookup();
 
             // Trigger an ad event
             AdManager.TriggerActivity();

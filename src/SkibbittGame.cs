@@ -53,9 +53,9 @@ public class SkibbittGame
     {
         this.Mode = Mode;
         this.Difficulty = Difficulty;
-        // Difficulty doubles as the tile count added per round: Easy adds 1, Expert adds 3,
-        // Tutorial adds 0.
-        _ellittsAddedPerRound = (int)Difficulty;
+        // Difficulty doubles as the tile count added per round: Easy adds 1, Expert adds 3;
+        // Tutorial adds 1, as the tutorial game does.
+        _ellittsAddedPerRound = Math.Max((int)Difficulty, 1);
         _numberOfRounds = 3;
         // Invalid puzzles are dropped; if none remain a puzzle is generated instead of loaded.
         Puzzles = PuzzleData.Where(p => p.IsValidPuzzle).ToList();
@@ -472,10 +472,9 @@ public class SkibbittGame
 
         if (CanAcceptWorkspace)
         {
-            Select(new Triplitt(Workspace.Ellitts[0], Workspace.Ellitts[1], Workspace.Ellitts[2]));
+            changed = Select(new Triplitt(Workspace.Ellitts[0], Workspace.Ellitts[1], Workspace.Ellitts[2]));
             Workspace = new Groupitt();
         }
-        // Always returns false even when a Triplitt is accepted; Select's result is discarded.
         return changed;
     }
 

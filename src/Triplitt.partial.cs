@@ -290,17 +290,15 @@ public partial class Triplitt : Groupitt
     }
 
     /// <summary>
-    /// Returns the Triplitt score listed under the category's value.
+    /// Returns the category's base score; None gives 0.
     /// </summary>
     public int GetCategoryBaseScore(GroupCategory Category)
     {
         int result = 0;
 
-        // Indexes TriplittScores by the enum value, so Set gives 0, Run 100 and Skip 200, and None
-        // gives 0.
-        if (TriplittScores.ContainsKey( (int)Category ))
+        if (CategoryScores.ContainsKey(Category))
         {
-           result = TriplittScores[(int)Category];
+           result = CategoryScores[Category];
         }
         return result;
     }

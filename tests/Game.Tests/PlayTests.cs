@@ -77,8 +77,9 @@ public class PlayTests : GameTest
 
         GameManager.ClearWorkspace();
         SelectTiles(first);
-        GameManager.AcceptWorkspace();
+        Assert.True(GameManager.GameCore.AcceptWorkspace());
         Assert.Equal(2, GameManager.GameCore.CurrentRound);
+        Assert.False(GameManager.GameCore.AcceptWorkspace());
         GameManager.Undo();
         Assert.Equal(1, GameManager.GameCore.CurrentRound);
         Assert.Empty(GameManager.GameCore.SelectedTriplitts.Triplitts);
@@ -121,7 +122,7 @@ public class PlayTests : GameTest
         GameManager.SortBookmarks(true);
         Assert.True(GameManager.GameCore.Bookmarks[0] == trios[3]);
         // A bookmark tile's ID follows its place in the list.
-        Assert.True(GameManager.GetEllitt(-1, 1, 0) == trios[0].Ellitts[0]);
+        Assert.True(new Triplitt(GameManager.GetEllitt(-1, 0, 0), GameManager.GetEllitt(-1, 0, 1), GameManager.GetEllitt(-1, 0, 2)) == trios[3]);
         Assert.True(GameManager.RemoveBookmark(trios[3]));
         Assert.False(GameManager.RemoveBookmark(5));
         Assert.True(GameManager.GameCore.Bookmarks.Single() == trios[0]);

@@ -58,6 +58,9 @@ public class RulesTests : GameTest
         Assert.Equal(GameMode.Tutorial, game.Mode);
         Assert.True(game.Puzzles[0].IsValidPuzzle);
         Assert.Equal("111542133111542333111333555" + "111542636133333555", game.Puzzles[0].ToString());
+        // Tutorial difficulty with no stored puzzle deals the same game.
+        game = new SkibbittGame.SkibbittGame(GameMode.Tutorial, PuzzleDifficulty.Tutorial, new List<PackagedPuzzle>());
+        Assert.Equal("111542133111542333111333555" + "111542636133333555", game.Puzzles[0].ToString());
     }
 
     [Fact]
@@ -99,6 +102,9 @@ public class RulesTests : GameTest
         // (25 + 21) + (50 + 18) + (50 + 18) + 400 for three matches.
         Assert.Equal(582, skibbitt.Score);
         Assert.Equal(3, skibbitt.GetRating(3));
+        Assert.Equal(25, skibbitt.GetCategoryBaseScore(Triplitt.GroupCategory.Set));
+        Assert.Equal(75, skibbitt.GetCategoryBaseScore(Triplitt.GroupCategory.Skip));
+        Assert.Equal(0, skibbitt.GetCategoryBaseScore(Triplitt.GroupCategory.None));
 
         // Shapes one skip apart, nothing else matching.
         Triplitt yibbitt = new Triplitt(new Ellitt(6, 1, 1), new Ellitt(3, 3, 2), new Ellitt(1, 5, 4));
