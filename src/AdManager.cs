@@ -114,13 +114,13 @@ public class AdManager : MonoBehaviour, IUnityAdsLoadListener, IUnityAdsShowList
         if (IsInitialized)
         {
             Debug.Log("Calling LoadNextAd()");
-            Task _task = Task.Run(() => LoadNextAd());
+            LoadNextAd();
         }
     }
 
-    async void LoadNextAd()
+    void LoadNextAd()
     {
-        await System.Threading.Tasks.Task.Run(() => Advertisement.Load(_adUnitId, this));
+        Advertisement.Load(_adUnitId, this);
 
         Debug.Log("LoadNextAd() complete");
     }
