@@ -232,12 +232,11 @@ public class DBManager : MonoBehaviour
             PHPScriptPathSkibbitt,
             "GetDailyPuzzles.php");
         Dictionary<string, string> URLParameters = new Dictionary<string, string>();
-        // The date comes from DailyPuzzleDate, set when the class loads, not from the current day.
+        DailyPuzzleDate = System.DateTime.Now;
         URLParameters.Add("puzzleDate", DailyPuzzleDate.ToString("yyyy-MM-dd"));
-        // The URL is built before the randomizer is added, so that parameter is never sent.
-        string FullURL = AssembleRequest(BaseURL, URLParameters, false);
         System.Random Rand = new System.Random();
         URLParameters.Add("randomizer", Rand.Next(99999).ToString().Trim());
+        string FullURL = AssembleRequest(BaseURL, URLParameters, false);
         bool IsSuccess = false;
         DailyPuzzles = new List<PackagedPuzzle>(); // Reset list to start
 
@@ -299,7 +298,6 @@ public class DBManager : MonoBehaviour
         string FullURL = AssembleRequest(BaseURL, URLParameters, false);
         RandomPuzzle = new PackagedPuzzle(); // Reset puzzle to empty
 
-        // The request is never disposed here.
         UnityWebRequest www = UnityWebRequest.Get(FullURL);
         www.useHttpContinue = false;
         www.SendWebRequest();
@@ -324,6 +322,7 @@ public class DBManager : MonoBehaviour
                 RandomPuzzle = NewPuzzle;
             }
         }
+        www.Dispose();
         return RandomPuzzle;
     }
 

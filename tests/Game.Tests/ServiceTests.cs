@@ -70,6 +70,8 @@ public class ServiceTests : GameTest
     [Fact]
     public void DailyGameIsTheServedPuzzleAndAWinMarksItComplete()
     {
+        // The app was started the day before.
+        DBManager.DailyPuzzleDate = DateTime.Now.AddDays(-1);
         List<string> screens = new List<string>();
         using (StartService())
         {
@@ -82,6 +84,7 @@ public class ServiceTests : GameTest
         PackagedPuzzle daily = DBManager.DailyPuzzles[1];
         Assert.Equal(daily.ToString(), GameManager.GameCore.Puzzles[0].ToString());
         DateTime date = DBManager.DailyPuzzleDate;
+        Assert.Equal(DateTime.Today, date.Date);
         Assert.Contains("ScreenTitleText text \"Skibbitt Standard Daily Puzzle #" + daily.PuzzleID + "\\n" + date.ToString("MMMM") + " "
             + new OrdinalNumber(date.Day) + ", " + date.Year + " - You Win!\"", screens[2]);
         Assert.True(daily.IsComplete);
