@@ -8,7 +8,7 @@ public class FreeHintOKButtonText : MonoBehaviour
     /// </summary>
     public static bool Initialized = false;
 
-    void Start()
+    void OnEnable()
     {
         if (!Initialized)
         {

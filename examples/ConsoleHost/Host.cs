@@ -18,6 +18,7 @@ public static class Host
 
     private static readonly FrameContext Context = new FrameContext();
     private static readonly HashSet<Component> Awoken = new HashSet<Component>();
+    private static readonly HashSet<Component> Enabled = new HashSet<Component>();
     private static readonly HashSet<Component> Started = new HashSet<Component>();
     private static readonly Dictionary<(Type, string), MethodInfo> Messages = new Dictionary<(Type, string), MethodInfo>();
 
@@ -124,7 +125,8 @@ public static class Host
     }
 
     // A frame: continuations queued by await, Awake and Start once on newly active components,
-    // Update on every active one, then the scene that was asked for.
+    // OnEnable each time one becomes active, Update on every active one, then the scene that was
+    // asked for.
     private static void Frame()
     {
         Context.RunQueued();
@@ -132,6 +134,7 @@ public static class Host
         Time.time += FrameTime;
         List<MonoBehaviour> behaviours = GameObject.SceneObjects.SelectMany(o => o.Components).OfType<MonoBehaviour>().ToList();
         foreach (MonoBehaviour b in behaviours) if (b.gameObject.activeInHierarchy && Awoken.Add(b)) Call(b, "Awake");
+        foreach (MonoBehaviour b in behaviours) if (!b.gameObject.activeInHierarchy) Enabled.Remove(b); else if (Enabled.Add(b)) Call(b, "OnEnable");
         foreach (MonoBehaviour b in behaviours) if (b.gameObject.activeInHierarchy && Started.Add(b)) Call(b, "Start");
         foreach (MonoBehaviour b in behaviours) if (b.gameObject.activeInHierarchy && Started.Contains(b)) Call(b, "Update");
         if (SceneManager.RequestedScene is int scene)
@@ -164,6 +167,7 @@ public static class Host
     {
         GameObject.SceneObjects.Clear();
         Awoken.Clear();
+        Enabled.Clear();
         Started.Clear();
         Scenes.Build(index);
     }
