@@ -26,7 +26,7 @@ public class SecretDevModeControl : MonoBehaviour, IPointerClickHandler
     // Start is called before the first frame update
     void Start()
     {
-        TMP_InputField textObj = TokenInputPanel.GetComponent<TMP_InputField>();
+        TMP_InputField textObj = SkibbittAppTokenTextbox.GetComponent<TMP_InputField>();
         if (textObj != null)
         {
             textObj.text = PlayerPrefs.GetString(UserManager.SkibbitAppTokenKey, "");

@@ -245,7 +245,8 @@ public static class Scenes
         company.gameObject.AddComponent<CompanyNameControl>();
         SecretDevModeControl secret = company.gameObject.AddComponent<SecretDevModeControl>();
         secret.CompanyWebsiteTextbox = website.gameObject;
-        secret.TokenInputPanel = secret.SkibbittAppTokenTextbox = Make<TMP_InputField>("TokenInput").gameObject;
+        secret.TokenInputPanel = new GameObject("TokenInputPanel");
+        secret.SkibbittAppTokenTextbox = Make<TMP_InputField>("TokenInput", secret.TokenInputPanel.transform).gameObject;
         Button save = LabelledButton("SaveToken", secret.TokenInputPanel.transform, null);
         save.onClick.AddListener(save.gameObject.AddComponent<SecretDevButton>().SetToken);
 
