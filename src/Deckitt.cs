@@ -30,11 +30,11 @@ public class Deckitt : Groupitt
     {
         List<Ellitt> AllEllittCombos = new List<Ellitt>();
 
-        for (int i = 1; i <= 6; i++)
+        for (int i = Diggitt.MinIndex; i <= Diggitt.MaxIndex; i++)
         {
-            for (int j = 1; j <= 6; j++)
+            for (int j = Diggitt.MinIndex; j <= Diggitt.MaxIndex; j++)
             {
-                for (int k = 1; k <= 6; k++)
+                for (int k = Diggitt.MinIndex; k <= Diggitt.MaxIndex; k++)
                 {
                     Ellitt NewEllitt = new Ellitt(i, j, k);
                     AllEllittCombos.Add(NewEllitt);

@@ -52,7 +52,7 @@ public class Groupitt
         get
         {
             // Contains uses Ellitt.Equals, so any all-zero card rules the group out.
-            if (Count == Ellitt.DiggittsPerEllitt && !Ellitts.Contains(Ellitt.Dummy))
+            if (Count == Triplitt.EllittsPerTriplitt && !Ellitts.Contains(Ellitt.Dummy))
             {
                 return true;
             }
@@ -241,11 +241,11 @@ public class Groupitt
 
         // Lists every i<j<k combination in stored order. Five cards give 5·4·3/6 = 10, and fewer
         // than three give an empty list.
-        if (_ellits.Count >= Ellitt.DiggittsPerEllitt)
+        if (_ellits.Count >= Triplitt.EllittsPerTriplitt)
         {
-            for (int i = 0; i < _ellits.Count - Ellitt.DiggittsPerEllitt + 1; i++)
+            for (int i = 0; i < _ellits.Count - Triplitt.EllittsPerTriplitt + 1; i++)
             {
-                for (int j = i + 1; j < _ellits.Count - Ellitt.DiggittsPerEllitt + 2; j++)
+                for (int j = i + 1; j < _ellits.Count - Triplitt.EllittsPerTriplitt + 2; j++)
                 {
                     for (int k = j + 1; k < _ellits.Count; k++)
                     {

@@ -56,7 +56,7 @@ public class SkibbittGame
         // Difficulty doubles as the tile count added per round: Easy adds 1, Expert adds 3;
         // Tutorial adds 1, as the tutorial game does.
         _ellittsAddedPerRound = Math.Max((int)Difficulty, 1);
-        _numberOfRounds = 3;
+        _numberOfRounds = DefaultNumberOfRounds;
         // Invalid puzzles are dropped; if none remain a puzzle is generated instead of loaded.
         Puzzles = PuzzleData.Where(p => p.IsValidPuzzle).ToList();
         CurrentPuzzleIndex = 0;

@@ -82,7 +82,7 @@ public class FadePanel : MonoBehaviour
                 default:
                     {
                         // Time to load the main scene
-                        SceneManager.LoadScene(1);
+                        SceneManager.LoadScene((int)Globals.SceneIndex.MAIN_MENU);
                     }
                     break;
             }

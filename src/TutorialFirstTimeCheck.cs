@@ -41,14 +41,14 @@ public class TutorialFirstTimeCheck : MonoBehaviour
 
     private void GetTutorialViewStatus()
     {
-        int ViewedFlag = PlayerPrefs.GetInt("SkibbittTutorialViewed", 0);
+        int ViewedFlag = PlayerPrefs.GetInt(TutorialManager.SkibbittTutorialViewedKey, 0);
 
         TutorialViewed = (ViewedFlag != 0);
     }
 
     private void MarkTutorialAsViewed()
     {
-        PlayerPrefs.SetInt("SkibbittTutorialViewed", 1);
+        PlayerPrefs.SetInt(TutorialManager.SkibbittTutorialViewedKey, 1);
         TutorialViewed = true;
     }
 }

@@ -79,7 +79,7 @@ public class TutorialManager : MonoBehaviour
     }
     public void MainMenu()
     {
-        SceneManager.LoadScene(1);
+        SceneManager.LoadScene((int)Globals.SceneIndex.MAIN_MENU);
     }
 
     /// <summary>

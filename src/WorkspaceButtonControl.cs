@@ -25,7 +25,7 @@ public class WorkspaceButtonControl : MonoBehaviour
     //-----------------------------------------
     public void Start()
     {
-        SkibbittAppToken = PlayerPrefs.GetString("SkibbitAppTokenKey", "");
+        SkibbittAppToken = PlayerPrefs.GetString(UserManager.SkibbitAppTokenKey, "");
     }
 
     private void Update()
