@@ -120,7 +120,7 @@ public class GameBoard : MonoBehaviour
         // Gray for the tutorial, Green for Easy, Yellow for Standard, Orange for Expert
         if (GameManager.CurrentGameMode == GameMode.Tutorial)
         {
-            backPanel.color = new Color(00.20f, 00.20f, 00.20f);
+            backPanel.color = new Color(0.20f, 0.20f, 0.20f);
         }
         else
         {

@@ -14,7 +14,7 @@ public class GameModeLabel : MonoBehaviour
         if (textObj != null)
         {
             string NewText = "";
-            switch ((SkibbittGame.GameMode)GameManager.CurrentGameMode)
+            switch (GameManager.CurrentGameMode)
             {
                 case SkibbittGame.GameMode.Daily:
                     NewText = "Daily Puzzle";

@@ -215,7 +215,7 @@ public class SkibbittGame
                         {   // Is the highest scoring chain without an immediately obvious "next" possibility?
                             // This includes wanting the chain to be in order from low to high.    
                             TriplittChain possibleBest = chains.Where(c => (c.Score == bestScore) && (c.Triplitts[0].Score > 0) && (c.Triplitts[0].Score < c.Triplitts[1].Score) && (c.Triplitts[1].Score < c.Triplitts[2].Score) && c.LastLink.IsSkibbitt)
-                                                     .Select(c => c).FirstOrDefault();
+                                                     .FirstOrDefault();
 
                             // Rejects the puzzle if any chain could open with a group scoring at
                             // least as high as the best chain's second or third link, or could
@@ -234,7 +234,7 @@ public class SkibbittGame
                                 Difficulty = (PuzzleDifficulty)EllittsAddedPerRound;
                                 // Packages the generated puzzle so that Reset can rebuild the game
                                 // from Puzzles like a loaded one.
-                                Puzzles = new List<PackagedPuzzle> { { new PackagedPuzzle(EllittsAddedPerRound, _group, _bestChain) } };
+                                Puzzles = new List<PackagedPuzzle> { new PackagedPuzzle(EllittsAddedPerRound, _group, _bestChain) };
                                 CurrentPuzzleIndex = 0;
                             }
                         }

@@ -43,8 +43,6 @@ public class TileLabelled : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData _ptrData)
     {
-        bool _success = false;
-
         Ellitt _ellitt = GameManager.GetEllitt(RoundNumber, ColumnID, PositionID);
 
         // Taps are ignored in Quick mode and while a game is being generated. Only column 1 of
@@ -54,7 +52,7 @@ public class TileLabelled : MonoBehaviour, IPointerClickHandler
             (!GameManager.IsGeneratingNewGame) &&
             ((RoundNumber == 0 && ColumnID == 1) || (RoundNumber > 0 && ColumnID == 0) ) )
         {
-            _success = GameManager.SelectEllitt(_ellitt);
+            GameManager.SelectEllitt(_ellitt);
         }
     }
 

@@ -86,7 +86,7 @@ public class TileUnlabelled : MonoBehaviour, IPointerClickHandler
                     // The state steps by 10 between 128 and 300. For example, 128/255 is about 0.5
                     // at the dimmest, while 256-300 clamp to 1, giving a bright plateau. Each half
                     // cycle takes 18 steps, about 0.9s.
-                    float _color = (float)(AnimationState / 255f);
+                    float _color = AnimationState / 255f;
 
                     if (_color > 1)
                         _color = 1;
@@ -103,8 +103,6 @@ public class TileUnlabelled : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData _ptrData)
     {
-        bool _success = false;
-
         Ellitt _ellitt = GameManager.GetEllitt(RoundNumber, ColumnID, PositionID);
 
         // Bookmark tiles bypass the round and column rule and transfer by ColumnID instead of
@@ -115,11 +113,11 @@ public class TileUnlabelled : MonoBehaviour, IPointerClickHandler
         {
             if (IsBookmarkTile)
             {
-                _success = GameManager.TransferBookmarkToWorkspace(ColumnID);
+                GameManager.TransferBookmarkToWorkspace(ColumnID);
             }
             else
             {
-                _success = GameManager.SelectEllitt(_ellitt);
+                GameManager.SelectEllitt(_ellitt);
             }
         }
     }

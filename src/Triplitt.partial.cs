@@ -97,7 +97,7 @@ public partial class Triplitt : Groupitt
         }
         // Maps None(-1), Set, Run, Skip to 0..3.
         rating++;
-        return (int)rating;
+        return rating;
     }
 
     public string GroupType

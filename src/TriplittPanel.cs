@@ -34,12 +34,11 @@ public class TriplittPanel : MonoBehaviour
             Counter++;
         }
 
-        string ScoreContent = Trip.ToString();
         // Points shown are the trio's score relative to the score stored at index 1 of
         // Triplitt.TriplittScores.
         int Points = Trip.Score - Triplitt.TriplittScores[1];
         // The word "Yibbitt" in the trio's text is swapped for the points figure.
-        ScoreContent = Trip.ToString().Replace("Yibbitt", "(" + Points.ToString().Trim() + " Points)");
+        string ScoreContent = Trip.ToString().Replace("Yibbitt", "(" + Points.ToString().Trim() + " Points)");
 
         TMP_Text LabelTMP = Label.GetComponent<TMP_Text>();
         LabelTMP.text = ScoreContent;
