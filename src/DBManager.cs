@@ -131,13 +131,13 @@ public class DBManager : MonoBehaviour
             {
                 // Expects "AppName=token"; a reply with any other count of '=' or another name
                 // leaves the token and CanConnect unchanged.
-                var ReturnString = www.downloadHandler.text.Split('=');
+                var ReturnFields = www.downloadHandler.text.Split('=');
 
-                if (ReturnString.Length == 2)
+                if (ReturnFields.Length == 2)
                 {
-                    if (ReturnString[0].ToLower() == AppName.ToLower())
+                    if (ReturnFields[0].ToLower() == AppName.ToLower())
                     {
-                        SkibbittAppToken = ReturnString[1].Trim();
+                        SkibbittAppToken = ReturnFields[1].Trim();
                         CanConnect = true;
                     }
                 }
@@ -171,13 +171,13 @@ public class DBManager : MonoBehaviour
             {
                 // Expects five tab-separated fields: urgency, red, green, blue (0 to 255) and the
                 // message text.
-                var ReturnString = www.downloadHandler.text.Trim().Split('\t');
+                var ReturnFields = www.downloadHandler.text.Trim().Split('\t');
 
-                if (ReturnString.Length == 5)
+                if (ReturnFields.Length == 5)
                 {
-                    SkibbittMOTD = ReturnString[4];
+                    SkibbittMOTD = ReturnFields[4];
 
-                    string Urgency = ReturnString[0];
+                    string Urgency = ReturnFields[0];
                     // Substring test, so "", "01" and "12" also pass; int.Parse then throws on ""
                     // and reads "12" as 12.
                     if ("012".Contains(Urgency))
@@ -193,24 +193,24 @@ public class DBManager : MonoBehaviour
                     float g = 1;
                     float b = 1;
 
-                    string sR = ReturnString[1];
-                    string sG = ReturnString[2];
-                    string sB = ReturnString[3];
+                    string sR = ReturnFields[1];
+                    string sG = ReturnFields[2];
+                    string sB = ReturnFields[3];
 
                     // A field that is not an integer leaves that channel at 1. For example "128"
                     // gives 128 / 255 ≈ 0.502.
-                    int HexTemp;
-                    if (int.TryParse(sR, out HexTemp))
+                    int ChannelValue;
+                    if (int.TryParse(sR, out ChannelValue))
                     {
-                        r = HexTemp / 255.0f;
+                        r = ChannelValue / 255.0f;
                     }
-                    if (int.TryParse(sG, out HexTemp))
+                    if (int.TryParse(sG, out ChannelValue))
                     {
-                        g = HexTemp / 255.0f;
+                        g = ChannelValue / 255.0f;
                     }
-                    if (int.TryParse(sB, out HexTemp))
+                    if (int.TryParse(sB, out ChannelValue))
                     {
-                        b = HexTemp / 255.0f;
+                        b = ChannelValue / 255.0f;
                     }
 
                     if (r < 0) { r = 0; }
@@ -256,10 +256,10 @@ public class DBManager : MonoBehaviour
                         string[] Tokens = RawData.Split(','); // Split by data for individual puzzle
                         if (Tokens.Length == 4)
                         {
-                            int DiffEnum;
-                            if (int.TryParse(Tokens[1], out DiffEnum))
+                            int Difficulty;
+                            if (int.TryParse(Tokens[1], out Difficulty))
                             {
-                                PackagedPuzzle NewPuzzle = new PackagedPuzzle(DiffEnum, Tokens[2].Trim());
+                                PackagedPuzzle NewPuzzle = new PackagedPuzzle(Difficulty, Tokens[2].Trim());
                                 if (NewPuzzle.IsValidPuzzle)
                                 {
                                     int ID; // Extract ID but optional
